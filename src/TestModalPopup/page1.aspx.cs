@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using TestModalPopup.UI;
 
@@ -81,7 +82,7 @@ namespace TestModalPopup
                 popup.Path = "/UI/FieldFilterControl.ascx";
                 popup.SetParameters(new ParamFilter() { ColumnsArchive = ColumnsArchive });
                 // This handler is added on this request only; the extender stores it in session to
-                // raise it on a later Hide.
+                // raise it on a later Hide, so it refills the page of that request, the caller's.
                 popup.Close += delegate(object caller, EventArgs args)
                 {
                     var r = args as CloseWithClearEventArgs;
@@ -90,7 +91,7 @@ namespace TestModalPopup
                     {
                         case ButtonChoiceWithClear.Confirm:
                         case ButtonChoiceWithClear.Clear:
-                            FillGridView();
+                            ((page1)((ModalExtenderAutoLoad)caller).Page).FillGridView();
                             break;
                     }
                 };
@@ -101,7 +102,10 @@ namespace TestModalPopup
 
         public void FillGridView()
         {
-            grid.DataSource = m_values.Where(s=>s.Id==3).ToList();
+            DataTable table = new DataTable();
+            foreach (ColumnItem c in ColumnsArchive) table.Columns.Add(c.Name, c.DataType);
+            foreach (GridValues v in m_values) table.Rows.Add(v.Id, v.Nome, v.Cognome);
+            grid.DataSource = new DataView(table) { RowFilter = WhereCondition };
             grid.DataBind();
             ((SiteMaster)this.Master).UpdatePanelupdPanel.Update();
         }

@@ -32,20 +32,51 @@ namespace TestModalPopup.Tests
         }
 
         [Fact]
-        public void AnnullaClosesThePopupAndLeavesTheGrid()
+        public void ConfermaFiltersTheGridAndRemembersTheInputs()
         {
-            var page = new Browser(site).Click("cmdFind").Click("cmdCancel");
+            var page = new Browser(site).Click("cmdFind").Click("cmdConfirm", ("txtNome", "ar"));
             Assert.False(page.PopupShown);
-            Assert.Null(page.Input("txtNome"));
-            Assert.Equal(Everyone, page.Names);
+            Assert.Equal(new[] { "Mario Rossi", "Marco Verdi" }, page.Names);
+            Assert.Equal("ar", page.Click("cmdFind").Input("txtNome"));
+        }
+
+        [Theory]
+        [InlineData("3", "", "Gianni Bianchi")]
+        [InlineData("abc", "", "Mario Rossi,Marco Verdi,Gianni Bianchi")]
+        [InlineData("1", "rd", "")]
+        public void ConditionTakesIntegersAndJoinsTermsWithAnd(string id, string cognome, string names)
+        {
+            var page = new Browser(site).Click("cmdFind").Click("cmdConfirm", ("txtId", id), ("txtCognome", cognome));
+            Assert.Equal(names, string.Join(",", page.Names));
         }
 
         [Fact]
-        public void TestClosesThePopup()
+        public void PulisciShowsEveryoneAndEmptiesTheInputs()
+        {
+            var page = new Browser(site).Click("cmdFind").Click("cmdConfirm", ("txtNome", "ar"))
+                .Click("cmdFind").Click("cmdClear");
+            Assert.False(page.PopupShown);
+            Assert.Equal(Everyone, page.Names);
+            Assert.Equal("", page.Click("cmdFind").Input("txtNome"));
+        }
+
+        [Fact]
+        public void AnnullaClosesThePopupAndLeavesTheGridAndTheCondition()
+        {
+            var page = new Browser(site).Click("cmdFind").Click("cmdConfirm", ("txtNome", "ar"))
+                .Click("cmdFind").Click("cmdCancel", ("txtNome", "Gianni"));
+            Assert.False(page.PopupShown);
+            Assert.Equal(new[] { "Mario Rossi", "Marco Verdi" }, page.Names);
+            Assert.Equal(new[] { "Mario Rossi", "Marco Verdi" }, page.Click("cmdFind").Click("Button1").Names);
+        }
+
+        [Fact]
+        public void TestClosesThePopupAndRefillsTheGrid()
         {
             var page = new Browser(site).Click("cmdFind").Click("Button1");
             Assert.False(page.PopupShown);
             Assert.Null(page.Input("txtNome"));
+            Assert.Equal(Everyone, page.Names);
         }
     }
 }

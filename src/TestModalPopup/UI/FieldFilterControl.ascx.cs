@@ -115,6 +115,7 @@ namespace TestModalPopup.UI
             if (this.Form != null)
             {
                 SaveValuesDefaultField();              
+                Form.WhereCondition = CreateConditionDefaultField();
             }
             OnClose(new CloseWithClearEventArgs(ButtonChoiceWithClear.Confirm));
         }
