@@ -1,7 +1,6 @@
 // Stand-in for AjaxControlToolkit, which no registry here serves: only the members that
 // TestModalPopup's code and markup use, written from those callers.
 using System;
-using System.ComponentModel;
 using System.Linq;
 using System.Web;
 using System.Web.UI;
@@ -49,7 +48,7 @@ namespace AjaxControlToolkit
         /// <summary>
         /// Single instance: its controls become fields of the page or user control that holds it.
         /// </summary>
-        [Browsable(false), PersistenceMode(PersistenceMode.InnerProperty), TemplateInstance(TemplateInstance.Single)]
+        [PersistenceMode(PersistenceMode.InnerProperty), TemplateInstance(TemplateInstance.Single)]
         public ITemplate ContentTemplate { get; set; }
 
         protected override void OnInit(EventArgs e)
@@ -70,6 +69,7 @@ namespace AjaxControlToolkit
 
         public string PopupControlID { get; set; }
 
+        /// <summary>The client ID of the element that drags the popup.</summary>
         public string PopupDragHandleControlID { get; set; }
 
         private bool Shown
@@ -88,13 +88,6 @@ namespace AjaxControlToolkit
         public void Hide()
         {
             Shown = false;
-        }
-
-        // An ID of this naming container, or else a client ID as it is.
-        private string ClientIdOf(string id)
-        {
-            Control c = NamingContainer.FindControl(id);
-            return c != null ? c.ClientID : id;
         }
 
         protected override void OnPreRender(EventArgs e)
@@ -121,7 +114,7 @@ namespace AjaxControlToolkit
                     "document.onmousemove=function(m){{p.style.left=(m.clientX-x)+'px';p.style.top=(m.clientY-y)+'px';return false;}};" +
                     "document.onmouseup=function(){{document.onmousemove=document.onmouseup=null;}};return false;}};}})" +
                     "(document.getElementById('{0}'),document.getElementById('{1}'));",
-                    ClientIdOf(PopupDragHandleControlID), popup.ClientID), true);
+                    PopupDragHandleControlID, popup.ClientID), true);
         }
 
         protected override void Render(HtmlTextWriter writer)
