@@ -44,7 +44,8 @@ namespace TestModalPopup.Tests
         [InlineData("3", "", "Gianni Bianchi")]
         [InlineData("abc", "", "Mario Rossi,Marco Verdi,Gianni Bianchi")]
         [InlineData("1", "rd", "")]
-        public void ConditionTakesIntegersAndJoinsTermsWithAnd(string id, string cognome, string names)
+        [InlineData("", "Ros*i", "")]
+        public void ConditionTakesIntegersTextAsTypedAndJoinsTermsWithAnd(string id, string cognome, string names)
         {
             var page = new Browser(site).Click("cmdFind").Click("cmdConfirm", ("txtId", id), ("txtCognome", cognome));
             Assert.Equal(names, string.Join(",", page.Names));

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Text.RegularExpressions;
 using System.Web.UI;
 using TestModalPopup;
 using System.Web.UI.WebControls;
@@ -127,16 +128,16 @@ namespace TestModalPopup.UI
         private string CreateConditionDefaultField()
         {
             string condition = "";
-            // Row i is assumed to match ColumnsArchive[i]; this holds only while no "SYS_" column
-            // is skipped.
+            // Row i matches the i-th column that CreateTableDefaultField did not skip.
+            List<ColumnItem> columns = ColumnsArchive.FindAll(c => SearchInSystemField || !c.Name.StartsWith("SYS_"));
             for (int i = 0; i < tblDefaultField.Rows.Count; i++)
             {
                 int index = i;
                 // Any failure on a row drops only that row's term.
                 try
                 {
-                    Type dType = ColumnsArchive[index].DataType;
-                    string column = ColumnsArchive[index].Name;
+                    Type dType = columns[index].DataType;
+                    string column = columns[index].Name;
                     TableRow r = tblDefaultField.Rows[index];
                     if (dType == typeof(bool))
                     {
@@ -159,8 +160,9 @@ namespace TestModalPopup.UI
                     else
                     {
                         TextBox t = r.Cells[1].Controls[0] as TextBox;
+                        // Typed text is matched literally: LIKE's wildcards and brackets are bracketed.
                         if (!t.Text.IsNullOrEmpty())
-                            condition += "[" + column + "] LIKE '%" + t.Text.Replace("'", "''") + "%' AND ";
+                            condition += "[" + column + "] LIKE '%" + Regex.Replace(t.Text, @"[\[\]*%]", "[$0]").Replace("'", "''") + "%' AND ";
                     }
                 }
                 catch (Exception) { }
@@ -175,8 +177,7 @@ namespace TestModalPopup.UI
         {
             foreach (ColumnItem item in ColumnsArchive)
             {
-                // Skipped columns produce no row, which shifts the row-to-column index used
-                // elsewhere.
+                // Skipped columns produce no row; the readers of the rows skip them the same way.
                 if (!SearchInSystemField && item.Name.StartsWith("SYS_"))
                     continue;
 
@@ -241,6 +242,8 @@ namespace TestModalPopup.UI
                     // Names are the saved control IDs; the "opt" prefix tells radio lists from
                     // text boxes.
                     fil = tblDefaultField.FindControl(item.Name);
+                    // A value saved for a column that has no row now is not restored.
+                    if (fil == null) continue;
                     if (item.Name.StartsWith("opt"))
                         (fil as RadioButtonList).SelectedValue = item.Value;
                     else
@@ -255,10 +258,11 @@ namespace TestModalPopup.UI
         private void SaveValuesDefaultField()
         {
             List<FieldValueItem> dt = new List<FieldValueItem>();
+            List<ColumnItem> columns = ColumnsArchive.FindAll(c => SearchInSystemField || !c.Name.StartsWith("SYS_"));
 
             for (int i = 0; i < tblDefaultField.Rows.Count; i++)
             {
-                Type dType = ColumnsArchive[i].DataType;
+                Type dType = columns[i].DataType;
                 TableRow r = tblDefaultField.Rows[i];
                 if (dType == typeof(bool))
                 {
