@@ -15,7 +15,7 @@ namespace AjaxControlToolkit
     /// <summary>
     /// Renders the header of every TabPanel it holds and the content of the active one.
     /// </summary>
-    [ParseChildren(false), PersistChildren(true)]
+    [ParseChildren(false)]
     public class TabContainer : WebControl
     {
         public TabContainer() : base(HtmlTextWriterTag.Div) { }

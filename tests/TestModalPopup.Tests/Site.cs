@@ -60,7 +60,7 @@ namespace TestModalPopup.Tests
     {
         private readonly HttpClient http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
         private readonly string url;
-        public string Html { get; private set; }
+        private string Html { get; set; }
 
         public Browser(Site site)
         {

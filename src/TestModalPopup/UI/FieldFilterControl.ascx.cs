@@ -129,7 +129,7 @@ namespace TestModalPopup.UI
         {
             string condition = "";
             // Row i matches the i-th column that CreateTableDefaultField did not skip.
-            List<ColumnItem> columns = ColumnsArchive.FindAll(c => SearchInSystemField || !c.Name.StartsWith("SYS_"));
+            List<ColumnItem> columns = ColumnsArchive.FindAll(HasRow);
             for (int i = 0; i < tblDefaultField.Rows.Count; i++)
             {
                 int index = i;
@@ -177,8 +177,8 @@ namespace TestModalPopup.UI
         {
             foreach (ColumnItem item in ColumnsArchive)
             {
-                // Skipped columns produce no row; the readers of the rows skip them the same way.
-                if (!SearchInSystemField && item.Name.StartsWith("SYS_"))
+                // Skipped columns produce no row, so row i is the i-th column that HasRow keeps.
+                if (!HasRow(item))
                     continue;
 
                 TableRow r = new TableRow();
@@ -232,6 +232,14 @@ namespace TestModalPopup.UI
             FillDefaultField();
         }
 
+        /// <summary>
+        /// Whether a column gets an input row; the rows' readers use it to match row i to a column.
+        /// </summary>
+        private bool HasRow(ColumnItem item)
+        {
+            return SearchInSystemField || !item.Name.StartsWith("SYS_");
+        }
+
         private void FillDefaultField()
         {
             if (FieldValue != null)
@@ -258,7 +266,7 @@ namespace TestModalPopup.UI
         private void SaveValuesDefaultField()
         {
             List<FieldValueItem> dt = new List<FieldValueItem>();
-            List<ColumnItem> columns = ColumnsArchive.FindAll(c => SearchInSystemField || !c.Name.StartsWith("SYS_"));
+            List<ColumnItem> columns = ColumnsArchive.FindAll(HasRow);
 
             for (int i = 0; i < tblDefaultField.Rows.Count; i++)
             {
