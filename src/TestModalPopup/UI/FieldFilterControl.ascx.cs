@@ -132,21 +132,20 @@ namespace TestModalPopup.UI
             List<ColumnItem> columns = ColumnsArchive.FindAll(HasRow);
             for (int i = 0; i < tblDefaultField.Rows.Count; i++)
             {
-                int index = i;
                 // Any failure on a row drops only that row's term.
                 try
                 {
-                    Type dType = columns[index].DataType;
-                    string column = columns[index].Name;
-                    TableRow r = tblDefaultField.Rows[index];
+                    Type dType = columns[i].DataType;
+                    string column = columns[i].Name;
+                    TableRow r = tblDefaultField.Rows[i];
                     if (dType == typeof(bool))
                     {
                         RadioButtonList opt = r.Cells[1].Controls[0] as RadioButtonList;
                         if (opt.SelectedValue != "-1")
                         {
                             // Appends True or False as text through bool's string conversion.
-                            bool v = (opt.SelectedValue == "1") ? true : false;
-                            condition += "[" + column + "] = " + v + " AND "; ;
+                            bool v = opt.SelectedValue == "1";
+                            condition += "[" + column + "] = " + v + " AND ";
                         }
                     }
                     else if (dType == typeof(int))

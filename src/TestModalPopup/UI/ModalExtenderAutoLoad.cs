@@ -107,7 +107,7 @@ namespace TestModalPopup.UI
 
         public void SetParameters<T>(T param) where T : class
         {
-            Parameters = param as object;
+            Parameters = param;
         }
 
         public new void Show()
