@@ -264,7 +264,7 @@ namespace TestModalPopup.UI
         /// </summary>
         private void SaveValuesDefaultField()
         {
-            List<FieldValueItem> dt = new List<FieldValueItem>();
+            List<FieldValueItem> values = new List<FieldValueItem>();
             List<ColumnItem> columns = ColumnsArchive.FindAll(HasRow);
 
             for (int i = 0; i < tblDefaultField.Rows.Count; i++)
@@ -276,17 +276,17 @@ namespace TestModalPopup.UI
                     RadioButtonList opt = r.Cells[1].Controls[0] as RadioButtonList;
                     if (opt.SelectedValue != "-1")
                     {
-                        dt.Add(new FieldValueItem() { Name = opt.ID, Value = opt.SelectedValue });
+                        values.Add(new FieldValueItem() { Name = opt.ID, Value = opt.SelectedValue });
                     }
                 }
                 else
                 {
                     TextBox t = r.Cells[1].Controls[0] as TextBox;
                     if (!t.Text.IsNullOrEmpty())
-                        dt.Add(new FieldValueItem() { Name = t.ID, Value = t.Text });
+                        values.Add(new FieldValueItem() { Name = t.ID, Value = t.Text });
                 }
             }
-            FieldValue = dt;
+            FieldValue = values;
         }
 
 
